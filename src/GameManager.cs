@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
+using YFAPI.ADV;
 
 public class GameManager : MonoBehaviour
 {
@@ -304,6 +305,7 @@ public class GameManager : MonoBehaviour
 
     public void IsFirst()//是否刚刚打开游戏 以此判断是否弹出隐私协议
     {
+        JudgeLoginType();
     }
 
     /// <summary>
@@ -672,6 +674,7 @@ public class GameManager : MonoBehaviour
             httpManager.prop1--;
             prop_tipstext.text = httpManager.prop1.ToString();
             // The server is told about the spent prop after the local count drops.
+            httpManager.prop_type = 1;
             httpManager.UserDaoJu();
             for (int i = 0; i < pointnub; i++)
             {
@@ -692,6 +695,7 @@ public class GameManager : MonoBehaviour
             {
                 rewardtype = 2;
                 httpManager.prop_type = 1;
+                UnitySingleton<YFAdvMgr>.Instance.ShowExpressRewardAd();
             }
         }
     }
@@ -707,8 +711,9 @@ public class GameManager : MonoBehaviour
             {
                 soundManager.Audio_Addtime();
             }
-            prop_addtimenub--;
-            prop_addtimetext.text = prop_addtimenub.ToString();
+            httpManager.prop2--;
+            prop_addtimetext.text = httpManager.prop2.ToString();
+            httpManager.prop_type = 2;
             httpManager.UserDaoJu();
             gametime += 20;
             downtime.text = "+20s";
@@ -721,6 +726,7 @@ public class GameManager : MonoBehaviour
             {
                 rewardtype = 2;
                 httpManager.prop_type = 2;
+                UnitySingleton<YFAdvMgr>.Instance.ShowExpressRewardAd();
             }
         }
     }
@@ -884,6 +890,7 @@ public class GameManager : MonoBehaviour
         // The round's buttons are destroyed before the canvases are hidden. Only mode 2 has object
         // pictures to free.
         buttoncontrol.DestroyButtonBig();
+        iscountdown = false;//停止本局倒计时
         canvas_game_finddifferent.SetActive(false);
         canvas_game_findthing.SetActive(false);
         canvas_isexit.SetActive(false);
@@ -982,6 +989,7 @@ public class GameManager : MonoBehaviour
     {
         httpManager.thenickname = account_register.text;
         httpManager.username = account_register.text;
+        httpManager.account = account_register.text;
         httpManager.password = password_register.text;
         httpManager.passwordagain = passwordagain_register.text;
         httpManager.email = email_register.text;
@@ -1016,6 +1024,7 @@ public class GameManager : MonoBehaviour
     public void BubbleAD()
     {
         rewardtype = 1;
+        UnitySingleton<YFAdvMgr>.Instance.ShowExpressRewardAd();
     }
 
     public void CloseBubble()
@@ -1347,6 +1356,11 @@ public class GameManager : MonoBehaviour
     /// so that page also needs consent, and the pref is saved so the flow does not run a second
     /// time.
     /// </summary>
+    public void AgreeToggle(bool isagree)//同意协议勾选框
+    {
+        cantonext = isagree;
+    }
+
     public void Iknow()//知道了
     {
         if (cantonext)

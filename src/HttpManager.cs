@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using System.Linq;
 using UnityEngine.Networking;
+using YFAPI.ADV;
 
 public class HttpManager : MonoBehaviour
 {
@@ -149,6 +150,9 @@ public class HttpManager : MonoBehaviour
         redPaperManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<RedPaperManager>();
 
         _ajc = new AndroidJavaObject("com.selviro.adunitylib.Unity2AndroidAD");
+
+        //激励视频关闭后按rewardtype发奖励
+        UnitySingleton<YFAdvMgr>.Instance.AddRewardCloseCallBack(CallBackReward);
 
         //库PhoneTools不稳定抽该用androidid
         GetPhoneBaseData();
@@ -501,11 +505,11 @@ public class HttpManager : MonoBehaviour
         //获得随机数
         nonce = Guid.NewGuid().ToString();
 
-        string username = "18181818181";
-        string nickname = "18181818181";
-        string password = "11111111";
-        string repassword = "11111111";
-        string email = "18181818181@qq.com";
+        string username = this.username;
+        string nickname = thenickname;
+        string password = this.password;
+        string repassword = passwordagain;
+        string email = this.email;
 
         //填参数并得到拼接字符串
         GetDictionaryString(new string[] { "username", "nickname", "password" ,"repassword" ,"email", "ptype" }
@@ -832,6 +836,8 @@ public class HttpManager : MonoBehaviour
 
     public void UpdateGuanKa(int type)
     {
+        //gametype 1找不同 2找物体，服务器ptype相反
+        StartCoroutine(GetGuanKa(getguanka, type == 1 ? 2 : 1));
     }
 
     //获取游戏关卡列表
@@ -1233,7 +1239,88 @@ public class HttpManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator GetRank(string url, int type)
     {
-        yield break;
+        //请求时间戳
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+
+        //获得随机数
+        nonce = Guid.NewGuid().ToString();
+
+        //填参数并得到拼接字符串
+        GetDictionaryString(new string[] { "ptype", "currentPage", "pageSize" }
+           , new string[] { type.ToString(), "1", "10" });
+
+        //计算md5密钥
+        sign = publickey + timespan + nonce + parameter + privatekey;
+        sign = Encryption(sign);
+
+        url = theURL + url + "?ptype=" + type + "&currentPage=1&pageSize=10";
+
+        //请求数据
+        UnityWebRequest request = UnityWebRequest.Get(url);
+
+        //添加header
+        request.SetRequestHeader("Authorization", "Bearer " + token);
+        request.SetRequestHeader("secretid", publickey);
+        request.SetRequestHeader("timespan", timespan);
+        request.SetRequestHeader("nonce", nonce);
+        request.SetRequestHeader("sign", sign);
+
+        yield return request.SendWebRequest();
+
+        if (request.result == UnityWebRequest.Result.ConnectionError || request.result == UnityWebRequest.Result.ProtocolError)
+        {
+            Debug.Log(request.error);
+        }
+        else
+        {
+            string data = request.downloadHandler.text;
+
+            Debug.Log("类型" + type + "排名" + data);
+            //获取data
+            JObject obj = (JObject)JsonConvert.DeserializeObject(data);
+            code = int.Parse(obj["code"].ToString());
+            string message = obj["message"].ToString();
+            if (code == 200)
+            {
+                JArray mlist = JArray.Parse(obj["data"]["mlist"].ToString());
+                int ranknub = Math.Min(mlist.Count, 10);
+                //1找物体 2找不同
+                for (int i = 0; i < ranknub; i++)
+                {
+                    JObject json = JObject.Parse(mlist[i].ToString());
+                    if (type == 1)
+                    {
+                        imgurl_rank_thing[i] = json["headimg"].ToString();
+                        nickname_rank_thing[i] = json["nickname"].ToString();
+                        staramount_rank_thing[i] = int.Parse(json["staramount"].ToString());
+                    }
+                    else
+                    {
+                        imgurl_rank_different[i] = json["headimg"].ToString();
+                        nickname_rank_different[i] = json["nickname"].ToString();
+                        staramount_rank_different[i] = int.Parse(json["staramount"].ToString());
+                    }
+                }
+
+                if (type == 1)
+                {
+                    ranknub_thing = ranknub;
+                    currentrank_thing = obj["data"]["currentrank"].ToString();
+                    gameManager.UpdateRank_Thing();
+                }
+                else
+                {
+                    ranknub_different = ranknub;
+                    currentrank_different = obj["data"]["currentrank"].ToString();
+                    gameManager.UpdateRank_Different();
+                }
+            }
+            else
+            {
+                AndroidMgr.ShowAndroidMessage(message);
+                Debug.Log("排名获取失败");
+            }
+        }
     }
     #endregion
     #region 气泡与红包请求

@@ -63,6 +63,7 @@ namespace YFAPI.ADV
         void InitSDK()
         {
             //穿山甲
+            Pangle.InitializeSDK(callbackmethod);
             csjExample = GetComponent<ChangShangJia.Example>();
             //32位
             unionExample = GetComponent<UnionExample>();
