@@ -41,10 +41,20 @@ public class Host
                 {
                     return Say("no button " + rest);
                 }
-                return Act(Find("ButtonManager"), rest, null);
+                Find("ButtonManager").SendMessage(rest);
+                return Frame();
             case "send":
                 string[] send = rest.Split(' ', 3);
-                return Find(send[0]) == null || send.Length < 2 ? Say("no object " + send[0]) : Act(Find(send[0]), send[1], send.Length > 2 ? send[2] : null);
+                if (Find(send[0]) == null || send.Length < 2)
+                {
+                    return Say("no object " + send[0]);
+                }
+                // 像场景里的绑定一样，只调用第一个有这个方法的组件
+                if (!Find(send[0]).GetComponents<MonoBehaviour>().Any(c => Player.Call(c, send[1], send.Length > 2 ? send[2] : null)))
+                {
+                    return Say(send[0] + " has no " + send[1]);
+                }
+                return Frame();
             case "type":
                 string[] type = rest.Split(' ', 2);
                 InputField field = Find(type[0])?.GetComponent<InputField>();
@@ -53,7 +63,7 @@ public class Host
                     return Say("no input field " + type[0]);
                 }
                 field.text = type.Length > 1 ? type[1] : "";
-                return Act(null, null, null);
+                return Frame();
             case "level":
                 return Click(Active<Buton_LevelEvent>().FirstOrDefault(b => b.transform.GetChild(6).GetComponent<Text>().text == rest), "level " + rest);
             case "tap":
@@ -63,7 +73,11 @@ public class Host
             case "miss":
                 return Click(Active<ButtonOther>().FirstOrDefault(), "picture");
             case "wait":
-                Player.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                {
+                    return Say("wait takes seconds");
+                }
+                Player.Wait(seconds);
                 return !Player.quit;
             case "show":
                 GameObject shown = rest == "" ? null : Find(rest);
@@ -83,13 +97,17 @@ public class Host
 
     static bool Click(Component target, string what)
     {
-        return target == null ? Say("no " + what + " on screen") : Act(target.gameObject, "OnClick", null);
+        if (target == null)
+        {
+            return Say("no " + what + " on screen");
+        }
+        target.SendMessage("OnClick");
+        return Frame();
     }
 
-    /// <summary>Sends the message, then runs the frame in which it happens.</summary>
-    static bool Act(GameObject target, string method, string arg)
+    /// <summary>Runs the frame in which the person's action happens.</summary>
+    static bool Frame()
     {
-        target?.SendMessage(method, arg);
         Player.Frame();
         return !Player.quit;
     }
@@ -147,7 +165,7 @@ public class Host
         }
         if (go.GetComponent<RawImage>() is RawImage raw)
         {
-            sb.Append(" texture=").Append(raw.texture?.name ?? "none");
+            sb.Append(" texture=").Append(raw.texture == null ? "none" : raw.texture.name == "" ? "unnamed" : raw.texture.name);
         }
         if (go.GetComponent<Image>() is Image image)
         {

@@ -316,6 +316,7 @@ public class HttpManager : MonoBehaviour
             if (code == 200)
             {
                 token = obj["data"]["token"].ToString();
+                ADHTTP.Instance.SetToken(token);
                 gameManager.CloseLoading();
                 gameManager.LoginSuccess();
                 StartCoroutine(GetUserbasic(getuserbasic));

@@ -16,7 +16,6 @@ public sealed class Game : IDisposable
     public readonly Host host;
     readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
-    readonly bool ownServer;
 
     /// <summary>newDevice wipes what the phone keeps (PlayerPrefs, cached pictures).</summary>
     public Game(int loginType = 1, Server server = null, bool newDevice = true)
@@ -25,7 +24,6 @@ public sealed class Game : IDisposable
         {
             Directory.Delete(Phone, true);
         }
-        ownServer = server == null;
         Console.SetOut(log);
         host = new Host(loginType, server);
     }
@@ -59,10 +57,6 @@ public sealed class Game : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
-        if (ownServer)
-        {
-            server.Stop();
-        }
-        Assert.Equal(0, Player.exceptions);
+        Assert.True(Player.exceptions == 0, string.Join("\n", Log.Split('\n').Where(l => l.StartsWith("[error]"))));
     }
 }

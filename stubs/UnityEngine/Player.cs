@@ -340,32 +340,38 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in go.components.ToArray())
             {
-                MethodInfo m = value == null ? Find(c.GetType(), methodName, 0) : null;
-                m = m ?? Find(c.GetType(), methodName, 1);
-                if (m == null)
-                {
-                    continue;
-                }
-                received = true;
-                try
-                {
-                    object[] args = new object[m.GetParameters().Length];
-                    if (args.Length == 1)
-                    {
-                        Type type = m.GetParameters()[0].ParameterType;
-                        args[0] = value is string s && type != typeof(string) ? Convert.ChangeType(s, type, CultureInfo.InvariantCulture) : value;
-                    }
-                    m.Invoke(c, args);
-                }
-                catch (Exception e)
-                {
-                    LogException(e is TargetInvocationException t ? t.InnerException : e);
-                }
+                received |= Call(c, methodName, value);
             }
             if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
+        }
+
+        /// <summary>Calls one component's method by name, as a scene binding does; false if it has none.</summary>
+        public static bool Call(Component target, string methodName, object value)
+        {
+            MethodInfo m = value == null ? Find(target.GetType(), methodName, 0) : null;
+            m = m ?? Find(target.GetType(), methodName, 1);
+            if (m == null)
+            {
+                return false;
+            }
+            try
+            {
+                object[] args = new object[m.GetParameters().Length];
+                if (args.Length == 1)
+                {
+                    Type type = m.GetParameters()[0].ParameterType;
+                    args[0] = value is string s && type != typeof(string) ? Convert.ChangeType(s, type, CultureInfo.InvariantCulture) : value;
+                }
+                m.Invoke(target, args);
+            }
+            catch (Exception e)
+            {
+                LogException(e is TargetInvocationException t ? t.InnerException : e);
+            }
+            return true;
         }
 
         static void LogException(Exception e)
