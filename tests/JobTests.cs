@@ -260,6 +260,7 @@ public class JobTests
         game.Do("click AddTime");
         Assert.Equal(before + 20, Game.Manager<GameManager>().gametime);
         Assert.Equal("1", Game.Text("prop_addtimetext"));
+        Assert.Equal(1, Game.Manager<HttpManager>().prop2);
         Assert.Equal(1, game.user.Times);
         Assert.Equal(1, game.user.Hints);
         game.Do("click UseTips", "click UseTips", "wait 0.1");
@@ -418,13 +419,17 @@ public class JobTests
     {
         using Game game = new Game(0);
         game.Do("wait 1");
-        for (int i = 0; i < 5; i++)
+        // 像没有提示道具时一样，奖励为一个提示
+        Game.Manager<GameManager>().rewardtype = 2;
+        Game.Manager<HttpManager>().prop_type = 1;
+        for (int i = 0; i < 7; i++)
         {
             game.Do("send YFAdvMgr ShowExpressRewardAd", "wait 0.1");
         }
-        Assert.Equal(new[] { "1,1", "2,1", "4,1", "3,1", "5,1" }, game.user.AdReports.Select(r => r.Split(',')[2] + "," + r.Split(',')[1]));
+        Assert.Equal(new[] { "1,1", "2,1", "4,1", "3,1", "5,1", "1,1", "2,1" }, game.user.AdReports.Select(r => r.Split(',')[2] + "," + r.Split(',')[1]));
         Assert.Contains("[toast] 请先加载广告", game.Log);
-        Assert.Equal(4, game.user.AdCloses);
+        Assert.Equal(6, game.user.AdCloses);
+        Assert.Equal(8, game.user.Hints);
         game.user.AdReports.Clear();
         for (int i = 0; i < 5; i++)
         {
