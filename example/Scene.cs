@@ -62,7 +62,8 @@ public static class Scene
 
         sm.audio_bgm = new GameObject("Music").AddComponent<AudioSource>();
         sm.audio_effect = new GameObject("Sound").AddComponent<AudioSource>();
-        sm.audio_bgm.transform.parent = sm.audio_effect.transform.parent = managers.transform;
+        sm.audio_bgm.transform.parent = managers.transform;
+        sm.audio_effect.transform.parent = managers.transform;
         foreach (FieldInfo f in typeof(SoundManager).GetFields())
         {
             if (f.FieldType == typeof(AudioClip))

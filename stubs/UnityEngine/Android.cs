@@ -6,6 +6,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -71,7 +73,7 @@ namespace UnityEngine
         static string AndroidId()
         {
             string id = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : "";
-            return id.Length >= 16 ? id.Substring(0, 16) : Environment.MachineName.GetHashCode().ToString("x16");
+            return (id.Length >= 16 ? id : Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName)))).Substring(0, 16).ToLowerInvariant();
         }
 
         public static object Call(AndroidJavaObject target, string method, object[] args)

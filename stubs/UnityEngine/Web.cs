@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             get
             {
-                Texture2D t = new Texture2D(2, 2) { name = Path.GetFileName(new Uri(Clean(url)).AbsolutePath) };
+                Texture2D t = new Texture2D(2, 2) { name = Path.GetFileName(Clean(url)) };
                 ImageConversion.LoadImage(t, bytes);
                 return t;
             }
