@@ -61,7 +61,6 @@ namespace UnityEngine
             loaded = false;
             quit = false;
             exceptions = 0;
-            Time.time = 0;
             PlayerPrefs.values = null;
         }
 
@@ -90,7 +89,6 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = step;
             time += step;
-            Time.time = (float)time;
             while (messages.Count > 0)
             {
                 string[] m = messages.Dequeue();
@@ -105,9 +103,9 @@ namespace UnityEngine
                 }
             }
             MonoBehaviour[] behaviours = Active().ToArray();
-            foreach (MonoBehaviour b in behaviours.Where(b => !b.started))
+            foreach (MonoBehaviour b in behaviours)
             {
-                if (Alive(b) && !b.started)
+                if (!b.started && Alive(b))
                 {
                     b.started = true;
                     Invoke(b, "Start");
