@@ -322,6 +322,7 @@ public class HttpManager : MonoBehaviour
                 StartCoroutine(GetUserbasic(getuserbasic));
                 StartCoroutine(GetGuanKa(getguanka, 1));
                 StartCoroutine(GetGuanKa(getguanka, 2));
+                StartCoroutine(GetListTxlog(getlisttxlog));
             }
             else
             {
@@ -899,6 +900,15 @@ public class HttpManager : MonoBehaviour
             {
                 //获取列表内容并放入对应数据存储的地方
                 JArray mlist = JArray.Parse(obj["data"]["mlist"].ToString());
+                //每次按本次列表重新找当前关卡
+                if (type == 1)
+                {
+                    isthingunlock = false;
+                }
+                else if (type == 2)
+                {
+                    isdifferentunlock = false;
+                }
                 for (int i = 0; i < mlist.Count; i++)
                 {
                     JObject json = JObject.Parse(mlist[i].ToString());
@@ -1530,6 +1540,10 @@ public class HttpManager : MonoBehaviour
 
                 //更改提现额度状态
                 redPaperManager.UpdateTiXianNub();
+
+                //重新获取余额与提现记录
+                StartCoroutine(GetUserbasic(getuserbasic));
+                StartCoroutine(GetListTxlog(getlisttxlog));
 
                 //提现提示
                 AndroidMgr.ShowAndroidMessage(message);

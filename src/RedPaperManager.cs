@@ -114,10 +114,11 @@ public class RedPaperManager : MonoBehaviour
         text_getredpaper.text = string.Format("{0}元", reward);
     }
 
-    public void CloseReward()//领取红包，余额加上红包金额
+    public void CloseReward()//领取红包，余额加上红包金额，气泡次数减一
     {
         decimal price = decimal.Parse(httpManager.price, CultureInfo.InvariantCulture) + reward;
         httpManager.price = price.ToString("0.00", CultureInfo.InvariantCulture);
+        httpManager.redtips--;
         reward = 0;
         UpdateRedPaperText();
     }

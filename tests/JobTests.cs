@@ -182,6 +182,7 @@ public class JobTests
         Transform all = Game.Find("button_differentlevel_all").transform;
         Assert.True(Game.Shown("canvas_level_finddifferent") && !Game.Shown("canvas_home"));
         Assert.True(Enumerable.Range(0, 6).All(i => all.GetChild(0).GetChild(i).gameObject.activeSelf));
+        Assert.Equal(1, Game.Manager<GameManager>().finddifferentbestlv);
         game.Do("level 3");
         Assert.Contains("[toast] 关卡尚未解锁", game.Log);
         game.Do("click PageDown");
@@ -348,15 +349,14 @@ public class JobTests
     public void J15_WalletBalanceWithdrawalAndRecords()
     {
         Server server;
-        using (Game first = new Game(0))
+        using (Game first = Game.LoggedIn())
         {
-            first.Do("wait 1");
             first.user.Balance = 20;
             server = first.server;
         }
-        using (Game game = new Game(0, server, newDevice: false))
+        using (Game game = new Game(1, server))
         {
-            game.Do("wait 1", "click ToWallet", "click ToWithdrawal");
+            game.Do("click ToLogin", "wait 1", "click ToWallet", "click ToWithdrawal");
             Assert.Equal("20.00", Game.Text("text_price"));
             Assert.Equal("剩余1次", Game.Text("text_tixiannub0.3"));
             game.Do("click M10");
@@ -366,12 +366,13 @@ public class JobTests
             Assert.Contains("[toast] 提现成功", game.Log);
             Assert.Equal(9.7m, game.user.Balance);
             Assert.Equal("剩余0次", Game.Text("text_tixiannub0.3"));
+            Assert.Equal("9.70", Game.Text("text_price"));
             game.Do("click CloseWithdrawal", "click CloseWallet");
             Assert.False(Game.Shown("canvas_mywallet") || Game.Shown("canvas_withdrawal"));
         }
-        using (Game later = new Game(0, server, newDevice: false))
+        using (Game later = new Game(1, server))
         {
-            later.Do("wait 1");
+            later.Do("click ToLogin", "wait 1");
             Assert.Equal("0.3", Game.Find("record1").transform.GetChild(2).GetComponent<Text>().text);
             Assert.Equal("10", Game.Find("record2").transform.GetChild(2).GetComponent<Text>().text);
             Assert.False(Game.Find("record3").activeSelf);
@@ -392,6 +393,7 @@ public class JobTests
         game.Do("click CloseGetBubble");
         Assert.False(Game.Shown("canvas_getbubbleredpaper"));
         Assert.Equal(won.ToString("0.00"), Game.Text("text_price"));
+        Assert.Equal("4", Game.Text("text_redtips"));
     }
 
     [Fact]
@@ -427,9 +429,9 @@ public class JobTests
             game.Do("send YFAdvMgr ShowExpressRewardAd", "wait 0.1");
         }
         Assert.Equal(new[] { "1,1", "2,1", "4,1", "3,1", "5,1", "1,1", "2,1" }, game.user.AdReports.Select(r => r.Split(',')[2] + "," + r.Split(',')[1]));
-        Assert.Contains("[toast] 请先加载广告", game.Log);
-        Assert.Equal(6, game.user.AdCloses);
-        Assert.Equal(8, game.user.Hints);
+        Assert.DoesNotContain("[toast] 请先加载广告", game.Log);
+        Assert.Equal(7, game.user.AdCloses);
+        Assert.Equal(9, game.user.Hints);
         game.user.AdReports.Clear();
         for (int i = 0; i < 5; i++)
         {
@@ -437,7 +439,7 @@ public class JobTests
         }
         Assert.Contains("[CSJ] interstitial shows", game.Log);
         Assert.Contains("[Sigmob] interstitial shows", game.Log);
-        Assert.Equal(new[] { "7000002,3,3", "6000000002,3,5" }, game.user.AdReports);
+        Assert.Equal(new[] { "9000000000000003,3,2", "7000002,3,3", "6000000002,3,5" }, game.user.AdReports);
         game.Do("send YFAdvMgr ShowExpressBannerAd", "send YFAdvMgr ShowExpressBannerAd", "wait 0.1", "send YFAdvMgr CloseBannerAd", "send YFAdvMgr ClearAd");
         Assert.Contains("[CSJ] banner shows", game.Log);
         Assert.Equal("9000000000000002,2,2", game.user.AdReports.Last());

@@ -81,6 +81,10 @@ namespace YFAPI.ADV
 
         void Start()
         {
+            //预加载激励视频、插屏、横幅
+            LoadExpressRewardAd();
+            LoadExpressFullScreenVideoAd();
+            LoadExpressBannerAd();
             StartCoroutine(LoadSplash());
             awakeCor = StartCoroutine(CloseAwakeLogo());
         }
