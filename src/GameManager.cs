@@ -891,6 +891,7 @@ public class GameManager : MonoBehaviour
         // pictures to free.
         buttoncontrol.DestroyButtonBig();
         iscountdown = false;//停止本局倒计时
+        isover = false;//退出后不再结算本局
         canvas_game_finddifferent.SetActive(false);
         canvas_game_findthing.SetActive(false);
         canvas_isexit.SetActive(false);

@@ -229,7 +229,7 @@ public class HttpManager : MonoBehaviour
 
     public static string GetAndroidID()
     {
-        string id = "none";
+        string id = "";
 
         if (String.IsNullOrEmpty(id))
         {
@@ -305,7 +305,7 @@ public class HttpManager : MonoBehaviour
         yield return www;
 
         //返回数据
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string data = www.text;
             Debug.Log("登录");
@@ -411,7 +411,7 @@ public class HttpManager : MonoBehaviour
         yield return www;
 
         //返回数据
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string data = www.text;
             Debug.Log("登录");
@@ -555,7 +555,7 @@ public class HttpManager : MonoBehaviour
         yield return www;
 
         //返回数据
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string data = www.text;
             Debug.Log("注册" + data);
@@ -718,7 +718,7 @@ public class HttpManager : MonoBehaviour
         yield return www;
 
         //返回数据
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string data = www.text;
             Debug.Log("游客登录");

@@ -130,7 +130,8 @@ public class ImageManager : MonoBehaviour {
 		Debug.Log(isload + "加载图片的url" + url);
 		WWW www = new WWW(url);
 		yield return www;
-		if (www.isDone)
+		// A failed download shows and saves nothing, so a cached picture stays.
+		if (www.isDone && string.IsNullOrEmpty(www.error))
 		{
 			// With isload false the texture is also shown. For spot-the-difference, picture 2
 			// closes the loading screen; for find-the-objects, picture 1 does, and pictures 3 and
@@ -237,8 +238,8 @@ public class ImageManager : MonoBehaviour {
 
     }
 	/// <summary>
-	/// Reads cached pictures from fixed folders; for find-the-objects, thingnub item images are
-	/// made from thingprefab under thingparent, using pictures 3 up to thingnub + 2.
+	/// Reads cached pictures from the folders UploadPNG saves to; for find-the-objects, thingnub
+	/// item images are made from thingprefab under thingparent, using pictures 3 up to thingnub + 2.
 	/// </summary>
 	public void ShowNativeTexture(int lv,int gametype,int thingnub)//显示文件
 	{
@@ -254,9 +255,9 @@ public class ImageManager : MonoBehaviour {
 			}
             else
             {
-				path = pathhead_different_windown + "c" + lv.ToString() + "-1.jpg";
+				path = PathForFile("c" + lv.ToString() + "-1.jpg", "FindDifferent");
 				differentimage1.texture = GetNativeFile(path, lv, gametype, 1);
-				string path2 = pathhead_different_windown + "c" + lv.ToString() + "-2.jpg";
+				string path2 = PathForFile("c" + lv.ToString() + "-2.jpg", "FindDifferent");
 				differentimage2.texture = GetNativeFile(path2, lv, gametype, 2);
             }
 
@@ -280,13 +281,13 @@ public class ImageManager : MonoBehaviour {
 			}
             else
             {
-				string path = pathhead_thing_windown + "d" + lv.ToString() + "-1.png";
+				string path = PathForFile("d" + lv.ToString() + "-1.png", "FindThing");
 				findthingimage.texture = GetNativeFile(path, lv, gametype, 1);
 				for (int i = 0; i < thingnub; i++)
 				{
 					thingimage[i] = Instantiate(thingprefab);
 					thingimage[i].transform.parent = thingparent.transform;
-					string path2 = pathhead_thing_windown + "d" + lv.ToString() + "-" + (i + 3).ToString() + ".png";
+					string path2 = PathForFile("d" + lv.ToString() + "-" + (i + 3).ToString() + ".png", "FindThing");
 					thingimage[i].GetComponent<RawImage>().texture = GetNativeFile(path2, lv, gametype, i + 3);
 				}
 			}
@@ -310,7 +311,10 @@ public class ImageManager : MonoBehaviour {
 			int height = Screen.height;
 			// The size given here is replaced when LoadImage decodes the bytes.
 			Texture2D texture = new Texture2D(width, height);
-			ImageConversion.LoadImage(texture, bytes);
+			if (!ImageConversion.LoadImage(texture, bytes))
+			{
+				throw new System.Exception(path);
+			}
 
 			gameManager.CloseLoadImg(lv);
 

@@ -70,6 +70,13 @@ public class JobTests
     [Fact]
     public void J3_DeviceLoginShowsHome()
     {
+        // 网络不通：登录失败，加载页照常关闭
+        using (Game offline = new Game())
+        {
+            offline.server.Stop();
+            offline.Do("click ToLogin", "wait 6");
+            Assert.True(Game.Shown("canvas_enter") && !Game.Shown("canvas_loading"));
+        }
         using Game game = Game.LoggedIn();
         Assert.True(Game.Shown("canvas_home"));
         Assert.False(Game.Shown("canvas_enter"));
@@ -225,6 +232,11 @@ public class JobTests
         game.Do("click Next", "wait 1", "wait 125");
         Assert.True(Game.Shown("canvas_gameover") && !Game.Shown("canvas_game_finddifferent"));
         Assert.Equal(0, game.user.Stars[2][1]);
+        // 下载失败不写入缓存
+        System.IO.File.Delete(Game.Phone + "/FindDifferent/c2-1.jpg");
+        game.server.Stop();
+        game.Do("click Again", "wait 1");
+        Assert.False(System.IO.File.Exists(Game.Phone + "/FindDifferent/c2-1.jpg"));
     }
 
     [Fact]
@@ -295,6 +307,8 @@ public class JobTests
         Assert.True(Game.Shown("canvas_level_finddifferent") && !Game.Shown("canvas_game_finddifferent"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Button"));
         game.Do("wait 130");
+        Assert.False(Game.Shown("canvas_gameover"));
+        game.Do("send GameManager GuideFindDifferent", "click CloseGuide_Different", "wait 130");
         Assert.False(Game.Shown("canvas_gameover"));
     }
 

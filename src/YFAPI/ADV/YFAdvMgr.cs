@@ -1036,17 +1036,17 @@ namespace YFAPI.ADV.YouLiangHui
                 string msg = "OnAdClosed";
                 ToastPlugin.ToastHelper.ShowToast(msg, false);
                 Debug.unityLogger.Log(Constants.tagForLog, msg);
-                // Closing without having reached OnRewarded grants nothing and does not preload
-                // another ad; the next show call has to load one itself.
+                // Closing without having reached OnRewarded grants nothing, but the used ad is
+                // replaced all the same.
                 if (isOver)
                 {
                     // The reward callback runs first, then the close is reported to the server,
                     // and only then is the next ad preloaded.
                     UnitySingleton<YFAdvMgr>.Instance.CallReward();
                     UnitySingleton<YFAdvMgr>.Instance.CloseAdToServer();
-                    //加载下一次广告
-                    Instance.LoadRewardVideoAd();
                 }
+                //加载下一次广告
+                Instance.LoadRewardVideoAd();
             }
 
             /// <summary>
