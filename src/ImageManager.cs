@@ -23,8 +23,6 @@ public class ImageManager : MonoBehaviour {
 	public GameObject thingparent;
 	string pathhead_different_android = "/storage/emulated/0/Android/data/com.example.quickspot/FindDifferent/";
 	string pathhead_thing_android = "/storage/emulated/0/Android/data/com.example.quickspot/FindThing/";
-	string pathhead_different_windown = "D:/Work/Quickspot/FindDifferent/";
-	string pathhead_thing_windown = "D:/Work/Quickspot/FindThing/";
 	GameObject[] thingimage = new GameObject[10];
 	private void Start()
 	{
