@@ -11,20 +11,15 @@ public class AndroidMgr
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass unityPlayerJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject unityActivityJavaClass = unityPlayerJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject currentActivity = unityPlayerJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaClass JavaToast = new AndroidJavaClass("android.widget.Toast");
-            AndroidJavaObject context = unityActivityJavaClass.Call<AndroidJavaObject>("getApplicationContext", new object[0]);
+            AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext");
             // Android toasts must be created and shown on the UI thread, so the work is posted
             // with runOnUiThread instead of running on Unity's thread.
-            unityActivityJavaClass.Call("runOnUiThread", new AndroidJavaRunnable(delegate
+            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(delegate
             {
-                AndroidJavaObject toast = JavaToast.CallStatic<AndroidJavaObject>("makeText", new object[]
-                {
-                    context,
-                    message,
-                    JavaToast.GetStatic<int>("LENGTH_LONG")
-                });
-                toast.Call("show", new object[0]);
+                AndroidJavaObject toast = JavaToast.CallStatic<AndroidJavaObject>("makeText", context, message, JavaToast.GetStatic<int>("LENGTH_LONG"));
+                toast.Call("show");
             }));
         }
         else
