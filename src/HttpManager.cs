@@ -278,7 +278,7 @@ public class HttpManager : MonoBehaviour
         gameManager.Loading();
 
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -375,7 +375,7 @@ public class HttpManager : MonoBehaviour
         string setpassword = password;
 
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -383,8 +383,7 @@ public class HttpManager : MonoBehaviour
         password += "YOUR_SALT";
         password = Encryption(password);
 
-        string ss1 = timespan + account + "YOUR_SALT";
-        string sessionhex = Encryption(ss1).Insert(13, timespan);
+        string sessionhex = Encryption(timespan + account + "YOUR_SALT").Insert(13, timespan);
 
         //填参数并得到拼接字符串
         GetDictionaryString(new string[] { "username", "password", "ptype" }
@@ -502,7 +501,7 @@ public class HttpManager : MonoBehaviour
         Debug.Log("注册");
 
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -607,7 +606,7 @@ public class HttpManager : MonoBehaviour
         gameManager.Loading();
 
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -689,7 +688,7 @@ public class HttpManager : MonoBehaviour
         gameManager.Loading();
 
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -756,7 +755,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator GetUserbasic(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -846,7 +845,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator GetGuanKa(string url, int type)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1021,7 +1020,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator PostUpdateGuanKa(string url, int gk, int starlv, int amount)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1096,7 +1095,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator PostModifyDaoJu(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1177,7 +1176,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator PostUpdateDaoju(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1251,7 +1250,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator GetRank(string url, int type)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1342,7 +1341,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator QiPaoGuangGao(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1397,7 +1396,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator KTQiPao(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1485,7 +1484,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator TiXian(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1565,7 +1564,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator GetListTxlog(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1636,7 +1635,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator GetModelAntiobsession(string url)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
@@ -1758,7 +1757,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator EditAntiobsession(string url,string device)
     {
         //请求时间戳
-        timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000).ToString();
+        timespan = ((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond).ToString();
 
         //获得随机数
         nonce = Guid.NewGuid().ToString();
