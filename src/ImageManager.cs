@@ -298,17 +298,14 @@ public class ImageManager : MonoBehaviour {
 	/// requested again with isload false and null is returned, so the RawImage is filled when that
 	/// download ends.
 	/// </summary>
-	public Texture2D GetNativeFile(string thepath, int lv, int gametype,int imgtype)//获取文件
+	public Texture2D GetNativeFile(string path, int lv, int gametype,int imgtype)//获取文件
 	{
-		Debug.Log("获取地址" + thepath);
+		Debug.Log("获取地址" + path);
         try
         {
-			string path = thepath;
 			byte[] bytes = ReadFile(path);
-			int width = Screen.width;
-			int height = Screen.height;
 			// The size given here is replaced when LoadImage decodes the bytes.
-			Texture2D texture = new Texture2D(width, height);
+			Texture2D texture = new Texture2D(Screen.width, Screen.height);
 			if (!ImageConversion.LoadImage(texture, bytes))
 			{
 				throw new System.Exception(path);
