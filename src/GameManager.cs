@@ -540,9 +540,8 @@ public class GameManager : MonoBehaviour
         {
             thingimage[i] = Instantiate(thingprefab);
             thingimage[i].transform.parent = thingparent.transform;
-            image_thing[i] = "d" + lv.ToString() + "-" + (i + 3); ;
-            Texture2D thetexture2 = (Texture2D)Resources.Load(image_thing[i]);
-            thingimage[i].GetComponent<RawImage>().texture = thetexture2;
+            image_thing[i] = "d" + lv.ToString() + "-" + (i + 3);
+            thingimage[i].GetComponent<RawImage>().texture = (Texture2D)Resources.Load(image_thing[i]);
         }
     }
 
@@ -1352,16 +1351,16 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// On first use, accepting privacy leads on to the user agreement. cantonext is cleared again
-    /// so that page also needs consent, and the pref is saved so the flow does not run a second
-    /// time.
-    /// </summary>
     public void AgreeToggle(bool isagree)//同意协议勾选框
     {
         cantonext = isagree;
     }
 
+    /// <summary>
+    /// On first use, accepting privacy leads on to the user agreement. cantonext is cleared again
+    /// so that page also needs consent, and the pref is saved so the flow does not run a second
+    /// time.
+    /// </summary>
     public void Iknow()//知道了
     {
         if (cantonext)
