@@ -19,7 +19,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_LaunchSetsScreensMusicSdkSplashAndBackground()
+    public void LaunchSetsScreensMusicSdkSplashAndBackground()
     {
         using Game game = new Game();
         game.Do("wait 5");
@@ -35,7 +35,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_FirstRunAgreementThenLoginByItself()
+    public void FirstRunAgreementThenLoginByItself()
     {
         Server server;
         using (Game game = new Game())
@@ -68,7 +68,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_DeviceLoginShowsHome()
+    public void DeviceLoginShowsHome()
     {
         // 网络不通：登录失败，加载页照常关闭
         using (Game offline = new Game())
@@ -94,7 +94,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_AccountLoginWithChecksAndServerAnswer()
+    public void AccountLoginWithChecksAndServerAnswer()
     {
         using Game game = new Game();
         game.server.Users.Add(new User { Token = "t1", LoginType = "phone", Phone = "13800000000", Nickname = "小明", HeadImg = game.server.BaseUrl + "/headimg/9.png", PasswordHash = Server.Md5Upper("secret123" + Server.Salt) });
@@ -114,7 +114,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_RegisterThenLoggedInWithTheTypedAccount()
+    public void RegisterThenLoggedInWithTheTypedAccount()
     {
         using Game game = new Game();
         game.Do("click LoginToRegister", "type account_register 13912345678", "type password_register abcd1234",
@@ -129,7 +129,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WeChatLoginWithAntiAddiction()
+    public void WeChatLoginWithAntiAddiction()
     {
         Server server;
         using (Game first = Agreed())
@@ -168,7 +168,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_VisitorLogin()
+    public void VisitorLogin()
     {
         using Game game = new Game(0);
         game.Do("wait 1");
@@ -180,7 +180,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_LevelListsWithStarsLocksAndPages()
+    public void LevelListsWithStarsLocksAndPages()
     {
         using Game game = Game.LoggedIn();
         game.user.Stars[2][0] = 3;
@@ -205,7 +205,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_FindDifferencesRound()
+    public void FindDifferencesRound()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToLevelFindDifferent", "level 1", "wait 1");
@@ -240,7 +240,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_FindObjectsRound()
+    public void FindObjectsRound()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToLevelFindThing", "level 1", "wait 1");
@@ -261,7 +261,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_PropsSpendOnTheServerAndVideoGrantsOne()
+    public void PropsSpendOnTheServerAndVideoGrantsOne()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToLevelFindDifferent", "level 1", "wait 1", "click UseTips");
@@ -283,7 +283,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_RoundEndNextAgainBackLevelAndExit()
+    public void RoundEndNextAgainBackLevelAndExit()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToLevelFindDifferent", "level 1", "wait 1");
@@ -313,7 +313,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_LeaderboardsOfBothModes()
+    public void LeaderboardsOfBothModes()
     {
         using Game game = Game.LoggedIn();
         string me = game.user.Nickname;
@@ -340,7 +340,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_Settings()
+    public void Settings()
     {
         using Game game = Game.LoggedIn();
         game.Do("click SetUp", "click BGM");
@@ -360,7 +360,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_WalletBalanceWithdrawalAndRecords()
+    public void WalletBalanceWithdrawalAndRecords()
     {
         Server server;
         using (Game first = Game.LoggedIn())
@@ -394,7 +394,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_BubbleRedPacket()
+    public void BubbleRedPacket()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToBubble", "click BubbleAD", "wait 0.1");
@@ -411,7 +411,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_GuidesPageAndRestartTheTimer()
+    public void GuidesPageAndRestartTheTimer()
     {
         using Game game = Game.LoggedIn();
         game.Do("click ToLevelFindDifferent", "level 1", "wait 10", "send GameManager GuideFindDifferent", "click PageUp_different");
@@ -431,7 +431,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_AdsRotationReportsAndCallbacks()
+    public void AdsRotationReportsAndCallbacks()
     {
         using Game game = new Game(0);
         game.Do("wait 1");
@@ -462,7 +462,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_ToastsAndTipsBox()
+    public void ToastsAndTipsBox()
     {
         using Game game = new Game();
         game.Do("click ToLevelFindDifferent", "level 2");
@@ -477,7 +477,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_LoadingPageAndPictureTimeOut()
+    public void LoadingPageAndPictureTimeOut()
     {
         using Game game = new Game();
         game.Do("send GameManager Loading", "wait 4.9");
